@@ -335,9 +335,6 @@ namespace LanmeRia
             HttpWebResponse webResponse = doSensorWebRequest(strURL);
             if (HttpStatusCode.OK != webResponse.StatusCode)
                 throw new Exception("Bad response to requesting " + strURL + ": " + webResponse.StatusCode.ToString());
-            // This sets the timeout on the stream returned by this call. The read below uses the
-            // stream from a second GetResponseStream call.
-            webResponse.GetResponseStream().ReadTimeout = 10000; //Consider a failed read after 10 seconds of waiting
             Stream replyStream = webResponse.GetResponseStream();
             // The page is decoded as ASCII, so any byte above 0x7F comes out as '?' and can never
             // match a field value.
