@@ -208,12 +208,12 @@ namespace LanmeRia
             IPEndPoint ep = new IPEndPoint(IPAddress.Any, 0);
             byte[] abResponse = udpc.Receive(ref ep);
             // Each record is RDT_RESPONSE_LEN (36) bytes, so a 108-byte packet yields 3 records. A
-            // trailing partial record is dropped from the array size by integer division, but the
-            // loop below still visits its start offset.
+            // trailing partial record is dropped, from the array size by integer division and from
+            // the loop below by its bound.
             NetFTRDTData[] nffResult = new NetFTRDTData[abResponse.Length / RDT_RESPONSE_LEN];
             // The step matches the record size, so each pass hands createRecordFromDatagram the
             // offset of one record: 0, 36, 72 and so on.
-            for (i = 0; i < abResponse.Length; i += RDT_RESPONSE_LEN )
+            for (i = 0; i + RDT_RESPONSE_LEN <= abResponse.Length; i += RDT_RESPONSE_LEN )
             {
                 nffResult[j] = createRecordFromDatagram(abResponse, i);
                 j++;

@@ -1,12 +1,13 @@
 using System;
 using System.Net;
+using System.Net.Sockets;
 using System.Text.RegularExpressions;
 
 namespace LanmeRia
 {
 
     /// <summary>
-    /// The NetFT class talks to one NetFT device.  It holds the device's IP address, which is used on every network operation, requests the device's web pages and parses the fields on them.
+    /// The NetFT class talks to one NetFT device.  It holds the device's IP address, which is used on every network operation, sends RDT commands and receives F/T records over UDP, requests the device's web pages and parses the fields on them.
     /// </summary>
     public class NetFT
     {
@@ -34,6 +35,8 @@ namespace LanmeRia
 
         private IPAddress m_ipaNetFT;
             //!< On construction, the IP Address of the NetFT device
+        private UdpClient m_udpcNetFT;
+            //!< On construction, the UDP client, on any local port, that sends RDT commands and receives their records
 
         /// <summary>
         /// Normal constructor
@@ -42,6 +45,31 @@ namespace LanmeRia
         public NetFT(IPAddress ipAddy)
         {
             m_ipaNetFT = ipAddy;
+            m_udpcNetFT = new UdpClient(0);
+        }
+
+        /// <summary>
+        /// Sends an RDT command to the NetFT device.
+        /// </summary>
+        public void sendRDTCommand(NetFTRDTCommand cmd)
+        {
+            cmd.sendCommandToNetFT(m_udpcNetFT, m_ipaNetFT);
+        }
+
+        /// <summary>
+        /// Waits for the next RDT datagram and returns its first record.
+        /// </summary>
+        public NetFTRDTData readSingleFTRecord()
+        {
+            return NetFTRDTData.receive(m_udpcNetFT);
+        }
+
+        /// <summary>
+        /// Waits for the next RDT datagram and returns all the whole records it holds, as sent in BUFFERED mode.
+        /// </summary>
+        public NetFTRDTData[] readBufferedFTRecords()
+        {
+            return NetFTRDTData.receiveBuffered(m_udpcNetFT);
         }
 
         /// <summary>
