@@ -332,7 +332,7 @@ namespace LanmeRia
         {
             // WebServerRoot is put in front of strURL, so strURL must be only the path part.
             strURL = WebServerRoot + strURL;
-            HttpWebResponse webResponse = doSensorWebRequest(strURL);
+            using HttpWebResponse webResponse = doSensorWebRequest(strURL);
             if (HttpStatusCode.OK != webResponse.StatusCode)
                 throw new Exception("Bad response to requesting " + strURL + ": " + webResponse.StatusCode.ToString());
             Stream replyStream = webResponse.GetResponseStream();

@@ -84,7 +84,7 @@ namespace LanmeRia
         }
 
         /// <summary>
-        /// Requests strURL from the device with a GET.  A status other than OK throws WebException.
+        /// Requests strURL from the device with a GET.  A status outside 200 to 299 throws WebException.
         /// </summary>
         /// <remarks>The request fails after 10 seconds of waiting, for the response and for each read of its stream.</remarks>
         protected HttpWebResponse doSensorWebRequest(string strURL)
