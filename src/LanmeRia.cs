@@ -88,7 +88,7 @@ namespace LanmeRia
             // UDP sends the whole datagram or none of it, so any count other than 8 is treated as
             // a failure.
             int success = udpc.Send(getDatagram(), COMMAND_DGRAM_LENGTH, ep);
-            if(((int) COMMAND_DGRAM_LENGTH) != success)
+            if(COMMAND_DGRAM_LENGTH != success)
             {
                 throw new Exception("Error sending RDT command, expected " + COMMAND_DGRAM_LENGTH.ToString() + " bytes sent, indicated " + success.ToString() + " instead.");
             }
@@ -103,10 +103,9 @@ namespace LanmeRia
         {
             // Every CommandMode value fits in 16 bits, so the narrowing cast keeps the whole
             // value, and the field is two bytes wide.
-            ushort uiTmpCommand = (ushort) m_cmCommand;
             byte[] abSendBytes = new byte[COMMAND_DGRAM_LENGTH];
             getNetworkOrder(BitConverter.GetBytes(HEADER)).CopyTo(abSendBytes,0);
-            getNetworkOrder(BitConverter.GetBytes(uiTmpCommand)).CopyTo(abSendBytes,2);
+            getNetworkOrder(BitConverter.GetBytes((ushort) m_cmCommand)).CopyTo(abSendBytes,2);
             getNetworkOrder(BitConverter.GetBytes(m_ui32Count)).CopyTo(abSendBytes,4);
             return abSendBytes;
         }
