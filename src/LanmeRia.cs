@@ -45,7 +45,7 @@ namespace LanmeRia
         /// <summary>
         /// Normal constructor
         /// </summary>
-        /// <remarks>The methods of the constructed NetFTApi are basic accessors to the properties of the command</remarks>
+        /// <remarks>The methods of the constructed NetFTRDTCommand are basic accessors to the properties of the command</remarks>
         /// <param name="cm">The CommandMode for this command.</param>
         /// <param name="ui32Count">The count for this command.  What this count represents depends on the command, see the reference manual</param>
         public NetFTRDTCommand(CommandMode cm, uint ui32Count)
@@ -117,7 +117,7 @@ namespace LanmeRia
         private byte[] getNetworkOrder(byte[] abSource)
         {
             if(BitConverter.IsLittleEndian)
-                Array.Reverse(abSource);	//Just reserve if this is a little endian machine
+                Array.Reverse(abSource);	//Just reverse if this is a little endian machine
         return abSource;
         }
 
@@ -137,7 +137,7 @@ namespace LanmeRia
         private int[] m_ai32Readings;
             //!< On construction, the Readings that came back from NetFT
 
-        private NetFTRDTData(uint ui32RDTSequence, UInt32 ui32FTSequence, uint ui32Status, int[] ai32Readings)
+        private NetFTRDTData(uint ui32RDTSequence, uint ui32FTSequence, uint ui32Status, int[] ai32Readings)
         {
             m_ui32RDTSequence = ui32RDTSequence;
             m_ui32FTSequence = ui32FTSequence;
@@ -146,7 +146,7 @@ namespace LanmeRia
         }
 
         /// @name Accessors
-        /// These methods are basic accessor methods for the properties of a NetFT RDY Response.  They follow the definition in Chapter 5.3 of the reference manual.
+        /// These methods are basic accessor methods for the properties of a NetFT RDT Response.  They follow the definition in Chapter 5.3 of the reference manual.
         /// @{ 
 
         /// <summary>
@@ -280,7 +280,7 @@ namespace LanmeRia
             // Wire order is big-endian, so on a little-endian host the bytes are reversed before
             // BitConverter reads them. On a big-endian host they are used as they are.
             if (BitConverter.IsLittleEndian)
-                Array.Reverse(abResult);	//Just reserve if this is a little endian machine
+                Array.Reverse(abResult);	//Just reverse if this is a little endian machine
             return abResult;
         }
 
@@ -327,7 +327,7 @@ namespace LanmeRia
             return getWebTableValue(strPage, strValueName);
         }
 
-        public void readWebPageText(string strURL, string pageName) //Read html code from webpage at strURL, enter only the end part of the url e.g. "/config.htlm"; pageName can be "CONFIG_PAGE_TEXT", "USER_PAGE_TEXT", "COMMUNICATION_PAGE_TEXT", or "MONITOR_RELAY_PAGE_TEXT"
+        public void readWebPageText(string strURL, string pageName) //Read html code from webpage at strURL, enter only the end part of the url e.g. "/config.htm"; pageName can be "CONFIG_PAGE_TEXT", "USER_PAGE_TEXT", "COMMUNICATION_PAGE_TEXT", or "MONITOR_RELAY_PAGE_TEXT"
         {
             // WebServerRoot is put in front of strURL, so strURL must be only the path part.
             strURL = WebServerRoot + strURL;
@@ -525,9 +525,9 @@ namespace LanmeRia
            return int.Parse(matches[0].Groups[1].Value);
         }
 
-        protected string readCheckedRadioButtonValue(string strURI, string strRadioButtonName)
+        protected string readCheckedRadioButtonValue(string strPage, string strRadioButtonName)
         {
-            return getCheckedRadioButtonValue(strURI, strRadioButtonName);
+            return getCheckedRadioButtonValue(strPage, strRadioButtonName);
         }
 
         public string readFilteringType()
